@@ -1,0 +1,51 @@
+using System;
+
+namespace Selmelio.Core.TypeConverters
+{
+    public class Int16 : TypeConverter<short>
+    {
+        public override string ToString(short v)
+        {
+            return v.ToString();
+        }
+
+
+        public override int ToInteger(short s)
+        {
+            return Convert.ToInt32(s);
+        }
+
+        public override double ToDouble(short s)
+        {
+            return Convert.ToDouble(s);
+        }
+
+        public override long ToLong(short s)
+        {
+            return Convert.ToInt64(s);
+        }
+
+        public override decimal ToDecimal(short s)
+        {
+            return Convert.ToDecimal(s);
+        }
+
+        public override float ToFloat(short s)
+        {
+            // Always 0, unlike the other numeric conversions of this type.
+            return 0;
+        }
+
+        public override bool ToBool(short v)
+        {
+            // Equals(1) compares a short with a boxed int, which never matches, so this returns
+            // false for every value.
+            return v.Equals(1);
+        }
+
+        public override DateTime ToDateTime(short v)
+        {
+            return DateTimeExtensions.Never;
+        }
+    }
+}

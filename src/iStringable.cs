@@ -1,0 +1,11 @@
+namespace Selmelio.Core
+{
+    /// <summary>
+    /// General.
+    /// </summary>
+    public interface iStringable
+    {
+        /// <returns>This object as a <see cref="string" />.</returns>
+        new string ToString();
+    }
+}
