@@ -14,7 +14,7 @@ namespace Selmelio.Curl
             var username = "someusername";
             var password = "somepass";
             
-            if (new Core.Curl(url)
+            if (!new Core.Curl(url)
                 .AddBasicAuthorization(username, password)
                 .AddJsonPost<SomeObject>(new SomeObject {accountId = "YOUR_ACCOUNT_ID"})
                 .Execute(out CurlResponse curlResponse, out errorMessage))
