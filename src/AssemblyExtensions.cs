@@ -582,11 +582,10 @@ namespace Selmelio.Core
         {
             ParameterExpression instance =
                 Expression.Parameter(propertyInfo.DeclaringType, "i");
-            // TypeAs yields null for any property that is not a string, so numbers, dates and
-            // enums come out as null values.
+            // Convert.ToString gives the text of any value, and "" for null.
             return (Func<T, string>)Expression.Lambda(
-                Expression.TypeAs(
-                    Expression.Property(instance, propertyInfo), typeof(string)),
+                Expression.Call(typeof(Convert).GetMethod(nameof(Convert.ToString), new[] { typeof(object) }),
+                    Expression.Convert(Expression.Property(instance, propertyInfo), typeof(object))),
                 instance).Compile();
         }
 

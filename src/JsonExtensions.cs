@@ -83,7 +83,10 @@ namespace Selmelio.Core
 
             foreach (var prop in item.GetType().StringablePublicProperties().Where(p => p.Value.IsDefined(typeof(JsonPropertyAttribute))))
             {
-                prop.Value.GetCustomAttribute<JsonPropertyAttribute>();
+                var attribute = prop.Value.GetCustomAttribute<JsonPropertyAttribute>();
+                var value = prop.Value.GetValue(item);
+                if (value != null)
+                    result[prefix + (attribute.PropertyName ?? prop.Value.Name)] = value.ToString();
             }
             return result;
         }

@@ -32,8 +32,7 @@ namespace Selmelio.Core.TypeConverters
 
         public override float ToFloat(short s)
         {
-            // Always 0, unlike the other numeric conversions of this type.
-            return 0;
+            return Convert.ToSingle(s);
         }
 
         public override bool ToBool(short v)
