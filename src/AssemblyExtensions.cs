@@ -75,7 +75,7 @@ namespace Selmelio.Core
                 try
                 {
                     result.AddRange(assembly.GetAllTypes()
-                        .Where(t => !t.IsAbstract && t.IsPublic)
+                        .Where(t => !t.IsAbstract && t.IsVisible)
                         .Where(t => predicate(t)));
                 }
                 catch
@@ -116,7 +116,8 @@ namespace Selmelio.Core
             foreach (var i in list.ToArray())
                 list.AddRange(i.GetNestedTypesRecursively());
 
-            return list.ToArray();
+            // GetTypes already lists nested types, so each is kept once.
+            return list.Distinct().ToArray();
         }
 
         /// <summary>
