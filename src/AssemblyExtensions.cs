@@ -556,7 +556,7 @@ namespace Selmelio.Core
         ///     call ToDictionary and have it work whither they're passing a dictionary or a type, and ideally
         ///     allow a method to standardize on a returned type
         /// </summary>
-        public static Dictionary<string, string> ToDictionary<T>(this Dictionary<string, string> item)
+        public static Dictionary<string, string> ToDictionary(this Dictionary<string, string> item)
         {
             return item;
         }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Newtonsoft.Json;
 using Selmelio.Core;
 using Xunit;
@@ -48,6 +49,9 @@ namespace Selmelio.Core.Tests
             Assert.Equal("Ann", dictionary["Name"]);
             Assert.Equal("41", dictionary["Count"]);
             Assert.Equal(true.ToString(), dictionary["Flag"]);
+
+            var record = new Dictionary<string, string> {{"name", "Ann"}};
+            Assert.Same(record, record.ToDictionary());
         }
 
         [Fact]
