@@ -4,13 +4,13 @@ namespace Selmelio.Core
     {
         public static int ToInteger(this bool value)
         {
-            return value ? (int)1 : (int)0;
+            return value ? 1 : 0;
         }
 
         public static int ToInteger(this bool? value)
         {
             // Null and false both map to 0.
-            return (value == null) ? (int)0 : value == true ? (int)1 : (int)0;
+            return (value == null) ? 0 : value == true ? 1 : 0;
         }
         public static string ToIntegerString(this bool? value)
         {

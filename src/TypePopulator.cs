@@ -102,7 +102,7 @@ namespace Selmelio.Core
                 {
                     // key and pair are per-iteration locals, so each closure keeps its own
                     // property and column name.
-                    actions.Add(((record, item) => { mapping(record, key, pair.Value, item); }));
+                    actions.Add((record, item) => { mapping(record, key, pair.Value, item); });
                 }
             }
 
@@ -199,7 +199,7 @@ namespace Selmelio.Core
             // record.
             return v.IsNever() ? string.Empty : v.ToDatabaseDateTime();
         }
-        private static string DateDepopulatorNullable(T item, PropertyInfo prop) => prop.GetValue(item) is DateTime ? ((DateTime)prop.GetValue(item)).IsNever() ? string.Empty : ((DateTime)prop.GetValue(item)).ToDatabaseDateTime() : string.Empty;
+        private static string DateDepopulatorNullable(T item, PropertyInfo prop) => prop.GetValue(item) is DateTime d ? d.IsNever() ? string.Empty : d.ToDatabaseDateTime() : string.Empty;
         /// <summary>
         /// Written as total seconds, e.g. 90 seconds becomes "90"; fractions keep their decimal
         /// digits.

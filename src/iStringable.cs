@@ -6,6 +6,6 @@ namespace Selmelio.Core
     public interface iStringable
     {
         /// <returns>This object as a <see cref="string" />.</returns>
-        new string ToString();
+        string ToString();
     }
 }

@@ -18,7 +18,7 @@ namespace Selmelio.Core.TypeConverters
         public override double ToDouble(decimal s)
         {
             // A decimal may have more digits than a double holds, so the result can be rounded.
-            return (double)(double) s;
+            return (double) s;
         }
 
         public override long ToLong(decimal s)
@@ -33,7 +33,7 @@ namespace Selmelio.Core.TypeConverters
 
         public override float ToFloat(decimal s)
         {
-            return (float)(float) s;
+            return (float) s;
         }
 
         public override bool ToBool(decimal v)

@@ -18,7 +18,7 @@ namespace Selmelio.Core.TypeConverters
 
         public override double ToDouble(int? s)
         {
-            return (double) (s ?? 0);
+            return s ?? 0;
         }
 
         public override long ToLong(int? s)

@@ -28,7 +28,7 @@ namespace Selmelio.Core.TypeConverters
 
         public override decimal ToDecimal(long s)
         {
-            return (decimal) s;
+            return s;
         }
 
         public override float ToFloat(long s)
