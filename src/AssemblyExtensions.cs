@@ -354,7 +354,7 @@ namespace Selmelio.Core
         public static IEnumerable<Type> TypesWithInterface(this Assembly assembly, string nameContains,
             string interfaceName)
         {
-            var multicastDelegates = new List<Type>();
+            var matchingTypes = new List<Type>();
 
             try
             {
@@ -368,7 +368,7 @@ namespace Selmelio.Core
                     if (type.FullName.Exists(nameContains))
                         foreach (var @interface in type.GetInterfaces())
                             if (@interface.FullName == interfaceName)
-                                multicastDelegates.Add(type);
+                                matchingTypes.Add(type);
             }
             catch (ReflectionTypeLoadException typeEx)
             {
@@ -379,7 +379,7 @@ namespace Selmelio.Core
                 return new List<Type>();
             }
 
-            return multicastDelegates;
+            return matchingTypes;
         }
 
         public static ConcurrentDictionary<Type, ConcurrentDictionary<string, PropertyInfo>> TypePublicProperties { get; } =
@@ -535,9 +535,9 @@ namespace Selmelio.Core
         };
 
         /// <summary>
-        /// Shadows the iStringable type name inside this class with the cached Type object.
+        /// Looked up once, for IsStringable.
         /// </summary>
-        private static readonly Type iStringable = typeof(iStringable);
+        private static readonly Type StringableInterface = typeof(iStringable);
 
         /// <summary>
         /// Stringable types are simple values, enums, nullable enums, or implementors of
@@ -546,7 +546,7 @@ namespace Selmelio.Core
         public static bool IsStringable(this Type type)
         {
             return StringableTypes.Contains(type)
-                   || type.HasInterface(iStringable)
+                   || type.HasInterface(StringableInterface)
                    || type.IsEnum
                    || type.IsNullableEnum();
         }
@@ -730,11 +730,11 @@ namespace Selmelio.Core
 
 
         /// <summary>
-        /// Finds extension methods with exactly one parameter whose type is x and whose return type
+        /// Finds extension methods with exactly one parameter of the given type and whose return type
         /// is stringable. A "static class" is recognised as a class deriving directly from object
         /// with no public constructors.
         /// </summary>
-        public static MethodInfo[] StringableStaticMethods(this Type x)
+        public static MethodInfo[] StringableStaticMethods(this Type type)
         {
             var methods = new List<MethodInfo>();
             foreach (Type t in Assemblies.GetAllTypes())
@@ -751,7 +751,7 @@ namespace Selmelio.Core
                 {
                     var parms = m.GetParameters();
                     if (parms.Length == 1 && m.HasAttribute(typeof(ExtensionAttribute)) &&
-                        parms[0].ParameterType.FullName == x.FullName)
+                        parms[0].ParameterType.FullName == type.FullName)
                         methods.Add(m);
                 }
             }
