@@ -680,9 +680,7 @@ namespace Selmelio.Core
 
         public static Type[] TypesFor<T>(this IEnumerable<Type> types)
         {
-            var att = typeof(T);
-            return new List<Type>(types.Where(t => !t.IsAbstract && !t.IsInterface && att.IsAssignableFrom(t)))
-                .ToArray();
+            return types.Where(t => !t.IsAbstract && !t.IsInterface && typeof(T).IsAssignableFrom(t)).ToArray();
         }
 
         public static Type[] TypesFor<T>()
@@ -697,9 +695,9 @@ namespace Selmelio.Core
         /// </summary>
         public static Type[] Types(this Type type)
         {
-            return new List<Type>(Assemblies.GetAllTypes().Where(t => !t.IsAbstract &&
-                                                                      !t.IsInterface &&
-                                                                      type.IsAssignableFrom(t))).ToArray();
+            return Assemblies.GetAllTypes().Where(t => !t.IsAbstract &&
+                                                       !t.IsInterface &&
+                                                       type.IsAssignableFrom(t)).ToArray();
         }
 
         public static string ToLabel(this Type type)
