@@ -148,8 +148,7 @@ namespace Selmelio.Core
             foreach (var i in assemblies)
                 try
                 {
-                    // Unlike GetAllTypes, this uses GetTypes directly, so nested enums reached
-                    // only through recursion are not found.
+                    // GetTypes also lists nested types, so nested enums are found too.
                     result.AddRange(i.GetTypes().Where(t => t.IsEnum));
                 }
                 catch

@@ -37,8 +37,7 @@ namespace Selmelio.Core.TypeConverters
 
         public override bool ToBool(short v)
         {
-            // Equals(1) compares a short with a boxed int, which never matches, so this returns
-            // false for every value.
+            // Only exactly 1 is true.
             return v.Equals(1);
         }
 
